@@ -22,3 +22,11 @@ public class EntityControlCollider {
 	public Vector3 center;
 
 }
+
+public class EntityControl : MonoBehaviour {
+
+	public int rotationId;
+	public bool packable = true;
+	public EntityControlRotation[] rotations;
+
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// The scene's list of assets, looked up by path
+/// </summary>
+public class AssetsPackage : MonoBehaviour {
+
+	public AssetType[] assets;
+
+	public static AssetsPackage instance;
+
+	void Awake() {
+		instance = this;
+	}
+
+	/// <summary>
+	/// The asset of exactly that path, extension included; null when absent.
+	/// </summary>
+	public static AssetType GetByPath(string path) {
+		if (instance == null || instance.assets == null) return null;
+		if (path == null || path == string.Empty) return null;
+		foreach (AssetType assetType in instance.assets) {
+			if (assetType != null && assetType.path == path) return assetType;
+		}
+		return null;
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GuiScale {
+	public static void Scale() {
+	}
+}

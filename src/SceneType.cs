@@ -1,0 +1,5 @@
+[System.Serializable]
+public class SceneType {
+	public string name;
+	public bool playerLocation;
+}
