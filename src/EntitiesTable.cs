@@ -76,9 +76,8 @@ public class EntitiesTable : TableBase {
 					assetType = AssetsPackage.GetByPath("items/" + cellIcon + ".png");
 					if (assetType == null) {
 						assetType = AssetsPackage.GetByPath(cellIcon);
-						// The last fallback joins "items/entities" and the name with no slash
-						// between them.
-						if (assetType == null) assetType = AssetsPackage.GetByPath("items/entities" + cellIcon + ".png");
+						// The last fallback looks in "items/entities/".
+						if (assetType == null) assetType = AssetsPackage.GetByPath("items/entities/" + cellIcon + ".png");
 					}
 					if (assetType != null) {
 						entityType.icon = assetType.texture;

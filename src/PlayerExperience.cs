@@ -19,11 +19,11 @@ public class PlayerExperience : MonoBehaviour
 	
 	/// <summary>
 	/// Level is the index of the first threshold above the experience, e.g. thresholds 100, 250
-	/// with 120 XP give level 1; experience at or beyond the last threshold gives 0.
+	/// with 120 XP give level 1; experience at or beyond the last threshold gives the top level, 2.
 	/// </summary>
 	public static int GetLevel(int experience)
 	{
-		int level = 0;
+		int level = instance.types.Length;
 		for (int i=0; i<instance.types.Length; i++)
 		{
 			if(instance.types[i].experience > experience)

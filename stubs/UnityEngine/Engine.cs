@@ -38,6 +38,8 @@ namespace UnityEngine
 			loading = true;
 			try { build(); }
 			finally { loading = false; }
+			foreach (GameObject g in roots.ToArray())
+				foreach (Component c in Tree(g).SelectMany(part => part.components)) Defaults(c, 0);
 			foreach (GameObject g in roots.ToArray()) if (g.live) AwakeTree(g);
 		}
 

@@ -1,0 +1,46 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// The start: loads the tables and the profile behind the load screen, and saves the profile on quit.
+/// </summary>
+public class Game : MonoBehaviour
+{
+	public string profileName = "player";
+	
+	public static Game instance;
+	
+	void Awake()
+	{
+		instance = this;
+		PlayerEntities.OnEntityAddEvent += Profile.Save;
+	}
+	
+	/// <summary>
+	/// The player comes first, since it names the last scene; quests load before items, so the
+	/// items update finds the quests' handler subscribed.
+	/// </summary>
+	IEnumerator Start()
+	{
+		GuiLoadScreen.Display(true);
+		GuiLoadScreen.instance.SetStatus("LOADING_TABLES");
+		yield return StartCoroutine(Mage.Init());
+		
+		GuiLoadScreen.instance.SetStatus("LOADING_PROFILE");
+		Profile.Load(profileName);
+		Player.Unserialize();
+		string scene = Player.instance.lastScene;
+		if(scene == string.Empty)
+			scene = "main";
+		Scenes.instance.ChangeScene(scene+",SpawnPoint");
+		PlayerQuests.Unserialize();
+		PlayerItems.Unserialize();
+		
+		GuiLoadScreen.Display(false);
+	}
+	
+	void OnApplicationQuit()
+	{
+		Profile.Save();
+	}
+}
