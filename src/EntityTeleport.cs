@@ -34,4 +34,10 @@ public class EntityTeleport : MonoBehaviour {
 		// Scene and spawn point are joined with a comma for the console command.
 		Console.Exec("ChangeScene " + targetScene + "," + targetSpawnPoint);
 	}
+
+	// GuiMap sends it to the dragon with the island to fly to
+	public void OnFly(string scene) {
+		targetScene = scene;
+		OnClick();
+	}
 }

@@ -13,6 +13,8 @@ public class GuiLoadScreen : MonoBehaviour {
 	public GUIStyle statusStyle;
 	public static GuiLoadScreen instance;
 	
+	string status = string.Empty;
+	
 	void Awake() {
 		instance = this;
 	}
@@ -29,8 +31,12 @@ public class GuiLoadScreen : MonoBehaviour {
 		GUI.DrawTexture(new Rect(0,0, Screen.width, Screen.height), loadScreen, ScaleMode.ScaleToFit);
 		// The logo is centred horizontally; only logoRect's y, width and height are used.
 		GUI.DrawTexture(new Rect(Screen.width/2-logoRect.width/2, logoRect.y, logoRect.width, logoRect.height), logo, ScaleMode.ScaleToFit);
+		// The status is a language key, shown as the key itself until the language table loads.
+		if (status != string.Empty) GUI.Label(new Rect(0, Screen.height-60, Screen.width, 30), Language.GetValue(status), statusStyle);
 	}
 	
+	// Kept for OnGUI, which draws it at the bottom of the screen
 	public void SetStatus(string newStatus) {
+		status = newStatus;
 	}
 }

@@ -9,6 +9,8 @@ using UnityEngine;
 public static class IslandScene
 {
 	public const int GroundLayer = 8;
+	/// <summary>The inactive third-person camera, which GameCamera can switch to.</summary>
+	public static GameObject thirdPersonCamera;
 
 	static string Data(string file) { return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", file)); }
 	static TextAsset Text(string name, string file) { return new TextAsset(Data(file)) { name = name }; }
@@ -106,7 +108,7 @@ public static class IslandScene
 		isoCamera.AddComponent<CameraDrag>();
 		isoCamera.AddComponent<GameCamera>();
 
-		GameObject thirdPerson = new GameObject("ThirdPersonCamera");
+		GameObject thirdPerson = thirdPersonCamera = new GameObject("ThirdPersonCamera");
 		thirdPerson.AddComponent<Camera>();
 		CameraThirdPerson third = thirdPerson.AddComponent<CameraThirdPerson>();
 		third.target = character.transform;

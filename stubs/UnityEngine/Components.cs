@@ -143,7 +143,9 @@ namespace UnityEngine
 	/// <summary>Input that the host sets: the pointer, its buttons, the wheel and touches.</summary>
 	public static class Input
 	{
-		public static Vector3 mousePosition;
+		static Vector3 mouse;
+		/// <summary>The first touch moves the pointer too, as Unity simulates the mouse with touches.</summary>
+		public static Vector3 mousePosition { get { return touches.Count > 0 ? touches[0].position : mouse; } set { mouse = value; } }
 		public static readonly bool[] mouseButtons = new bool[3];
 		static readonly bool[] lastButtons = new bool[3];
 		public static float scrollWheel;
