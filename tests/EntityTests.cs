@@ -21,6 +21,10 @@ public class EntityTests
 		IslandScene.Start();
 		Entity tree = Get("tree");
 		Assert.True(tree.state.currentTimer > Clocks.time);
+		Engine.Step();
+		IslandScene.Tap("tree");
+		Engine.Wait(1);
+		Assert.Equal("small", tree.state.currentState.name);
 		EndTimer(tree);
 		Assert.Equal("grown", tree.state.currentState.name);
 		Assert.Equal(-1, tree.state.currentTimer);

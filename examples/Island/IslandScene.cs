@@ -18,13 +18,14 @@ public static class IslandScene
 	static Material Material(string name) { return new Material { name = name }; }
 
 	/// <summary>Starts the game with the PlayerPrefs file given (a new empty one when none) and runs frames
-	/// until the load screen is gone.</summary>
+	/// until the load screen is gone, and one more, in which the entities' first Update runs.</summary>
 	public static void Start(string prefsPath = null)
 	{
 		Engine.Reset();
 		PlayerPrefs.path = prefsPath ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
 		Engine.Load(Build);
 		for (int i = 0; i < 100 && GuiLoadScreen.instance.enabled; i++) Engine.Step();
+		Engine.Step();
 	}
 
 	/// <summary>A press and release of the pointer on the world object of that name.</summary>

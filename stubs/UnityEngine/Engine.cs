@@ -22,7 +22,7 @@ namespace UnityEngine
 		/// <summary>Forgets the whole scene, time, input and GUI, for a new run in the same process.</summary>
 		public static void Reset()
 		{
-			roots.Clear();
+			foreach (GameObject g in roots.ToList()) DestroyNow(g);
 			destroyQueue.Clear();
 			coroutines.Clear();
 			frame = 0;
