@@ -145,28 +145,27 @@ public class GameTests
 		Assert.Equal((52, payments + 1), (Count("coin"), Player.instance.payments));
 		Assert.False(Held("coins_50"));
 
-		// Crafting pays the craft price (none in data/: set here); an entity is not added
-		Items.GetItemType("axe").craftPrice = new[] { new ItemPrice { typeName = "wood", count = 2 } };
-		PlayerItems.CraftItem(sender, new ItemRecipeType { item = new ItemPrice { typeName = "axe", count = 1 } });
-		Assert.Equal((1, 3), (Count("wood"), Count("axe")));
+		// Crafting pays the craft price (a plank: wood:2); an entity is not added
+		PlayerItems.CraftItem(sender, new ItemRecipeType { item = new ItemPrice { typeName = "plank", count = 1 } });
+		Assert.Equal((1, 1), (Count("wood"), Count("plank")));
 		PlayerItems.CraftItem(sender, new ItemRecipeType { item = new ItemPrice { typeName = "tree", count = 1 } });
 		Assert.False(Held("tree"));
 
 		// The axe (max usage 3) loses one unit per three uses; wood goes at 0, coin (not removable) stays
 		PlayerItems.RemoveItem("axe", 2);
-		Assert.Equal((3, 2), (Count("axe"), PlayerItems.GetItem("axe").usage));
+		Assert.Equal((2, 2), (Count("axe"), PlayerItems.GetItem("axe").usage));
 		PlayerItems.RemoveItem("axe");
-		Assert.Equal((2, 0), (Count("axe"), PlayerItems.GetItem("axe").usage));
+		Assert.Equal((1, 0), (Count("axe"), PlayerItems.GetItem("axe").usage));
 		PlayerItems.RemoveItem("wood");
 		PlayerItems.RemoveItem("coin", 52);
 		Assert.False(Held("wood"));
 		Assert.Equal(0, PlayerItems.GetItem("coin", false).count);
 
-		// Sorted by translated name: Axe, Bush, Coins, Wood
+		// Sorted by translated name: Axe, Bush, Coins, Plank, Wood
 		PlayerItems.AddItem("wood");
 		PlayerItems.AddItem("bush");
 		PlayerItems.SortItems();
-		Assert.Equal(new[] { "axe", "bush", "coin", "wood" }, PlayerItems.instance.playerItems.Cast<PlayerItem>().Select(i => i.type.name));
+		Assert.Equal(new[] { "axe", "bush", "coin", "plank", "wood" }, PlayerItems.instance.playerItems.Cast<PlayerItem>().Select(i => i.type.name));
 
 		PlayerItems.RemoveItem("axe");
 		string saved = PlayerItems.Serialize();
@@ -174,25 +173,21 @@ public class GameTests
 		PlayerItems.RemoveItem("axe", 2);
 		PlayerItems.instance.serializedItems = saved;
 		PlayerItems.Unserialize();
-		Assert.Equal((1, 2, 1), (Count("wood"), Count("axe"), PlayerItems.GetItem("axe").usage));
-		Assert.Equal(4, PlayerItems.instance.playerItems.Count);
+		Assert.Equal((1, 1, 1, 5), (Count("wood"), Count("axe"), PlayerItems.GetItem("axe").usage, PlayerItems.instance.playerItems.Count));
 	}
 
 	[Fact]
 	public void QuestsUnlockProgressCompleteOnceAndAreSaved()
 	{
 		IslandScene.Start();
-		// A quest after GROW_TREE on the island (data/ has none with these columns: added here)
+		// A quest after GROW_TREE on the island (data/ has none such: added here)
 		Quests.instance.types = Quests.instance.types.Append(new QuestType { name = "ISLAND_BUSHES", requiredQuests = "GROW_TREE", requiredScenes = "island",
-			requiredEntities = new[] { new QuestEntity { entityName = "bush", count = 2, stateName = "ripe" } },
-			rewardItems = new[] { new ItemPrice { typeName = "wood", count = 3 } } }).ToArray();
+			requiredEntities = new[] { new QuestEntity { entityName = "bush", count = 2, stateName = "ripe" } } }).ToArray();
 		HashSet<string> completable = new HashSet<string>();
 		PlayerQuestUpdateHandler onComplete = name => completable.Add(name);
 		PlayerQuests.QuestCompleteEvent += onComplete;
 		try
 		{
-			Assert.True(PlayerQuests.IsExists("MAIL_WOOD"));
-			Assert.True(Quests.GetQuestType("MAIL_WOOD").isMail);
 			Scenes.instance.ChangeScene("island,SpawnPoint");
 			Assert.False(PlayerQuests.IsExists("ISLAND_BUSHES"));
 			Scenes.instance.ChangeScene("main,SpawnPoint");

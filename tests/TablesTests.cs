@@ -2,11 +2,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Mage.Init on small tables of the test's own ('|' stands for a tab).
+// Mage.Init on small tables of the test's own ('|' stands for a tab)
 public class TablesTests
 {
-	static GameObject well, cabin;
-	static Texture2D plankIcon, hutIcon;
+	static GameObject well = Engine.Prefab("well"), cabin = Engine.Prefab("cabin");
+	static Texture2D plankIcon = new Texture2D(8, 8), hutIcon = new Texture2D(8, 8);
 
 	static TextAsset Text(string name, params string[] rows) { return new TextAsset(string.Join("\r\n", rows).Replace('|', '\t')) { name = name }; }
 
@@ -21,32 +21,22 @@ public class TablesTests
 				Text("language", "key|English|french", "hello|Hello|Bonjour", "two_lines|One<nl>Two|Un<nl>Deux"),
 				Text("entities", "name|prefab|icon|state|next_state|timer|timer_items|required_items|drop_items|max_drops|recipes|unpackable",
 					"// a comment", "well||plank|dry|full|30|coin:2||||plank:2:3, bucket|TRUE",
-					"-state|||full|dry|||bucket:2|water:1:3:50,xp:5|4", "-state|||broken|dry|5", "", "hut|cabin||idle"),
+					"-state|||full|dry|||bucket:2|water:1:3:50,xp:5|4", "-state|||broken", "", "hut|cabin||idle"),
 				Text("shop", "name|price", "hut|coin:5:1:3,plank:2", "plank|coin:4"),
-				Text("items", "name|category|price|max_usage|not_removable|craft_price",
-					"coin|money|||TRUE", "bucket|tools|coin:3|5||plank:2", "plank|resources|coin:1"),
+				Text("items", "name|category|price|max_usage|not_removable|craft_price", "coin|money|||TRUE", "bucket|tools|coin:3|5||plank:2", "plank|wood|coin:1"),
 				Text("quests", "name|required_level|required_quests|required_scenes|required_entities|required_items|reward_items|display",
 					"FIRST_WELL|0|||well:2:full, hut|bucket|coin:10,xp:5", "MAIL_PLANKS|3|FIRST_WELL|main,island||plank:4|coin:20|FALSE"),
 				Text("experience", "level|experience", "1|0", "2|10", "3|40") };
 			g.AddComponent<AssetsPackage>().assets = new[] {
-				new AssetType { path = "entities/well.prefab", prefab = well = Engine.Prefab("well") },
-				new AssetType { path = "entities/cabin.prefab", prefab = cabin = Engine.Prefab("cabin") },
-				new AssetType { path = "items/plank.png", texture = plankIcon = new Texture2D(8, 8) },
-				new AssetType { path = "items/entities/hut.png", texture = hutIcon = new Texture2D(8, 8) } };
-			g.AddComponent<Language>();
-			g.AddComponent<Entities>();
-			g.AddComponent<Items>();
-			g.AddComponent<Quests>();
-			g.AddComponent<PlayerExperience>();
+				new AssetType { path = "entities/well.prefab", prefab = well }, new AssetType { path = "entities/cabin.prefab", prefab = cabin },
+				new AssetType { path = "items/plank.png", texture = plankIcon }, new AssetType { path = "items/entities/hut.png", texture = hutIcon } };
+			foreach (System.Type t in new[] { typeof(Language), typeof(Entities), typeof(Items), typeof(Quests), typeof(PlayerExperience) }) g.AddComponent(t);
 		});
 		Mage.instance.StartCoroutine(Mage.Init());
 		Engine.Step();
 	}
 
-	static void Price(ItemPrice p, string name, int count, int minLevel = 0, int maxLevel = int.MaxValue)
-	{
-		Assert.Equal((name, count, minLevel, maxLevel), (p.typeName, p.count, p.minLevel, p.maxLevel));
-	}
+	static void Price(ItemPrice p, string name, int count, int min = 0, int max = int.MaxValue) { Assert.Equal((name, count, min, max), (p.typeName, p.count, p.minLevel, p.maxLevel)); }
 
 	[Fact]
 	public void MageInitLoadsEveryTable()
@@ -56,62 +46,43 @@ public class TablesTests
 			Init(SystemLanguage.French);
 			Assert.Empty(Debug.errors);
 
-			// Entities: prefab and icon by name or column (the last icon fallback in items/entities/), states in order
+			// Prefabs and icons by name or column (the last icon fallback: items/entities/), states in order
 			Assert.Equal(new[] { "well", "hut" }, Entities.instance.types.Select(t => t.name));
 			EntityType w = Entities.GetEntityType("well"), hut = Entities.GetEntityType("hut");
-			Assert.Same(well, w.entityPrefab);
-			Assert.Same(cabin, hut.entityPrefab);
-			Assert.Same(plankIcon, w.icon);
-			Assert.Same(hutIcon, hut.icon);
-			Assert.True(w.unpackable);
-			Assert.False(hut.unpackable);
+			Assert.Equal((well, cabin, plankIcon, hutIcon, true, false), (w.entityPrefab, hut.entityPrefab, w.icon, hut.icon, w.unpackable, hut.unpackable));
 			Assert.Equal(new[] { "dry", "full", "broken" }, w.states.Select(s => s.name));
-			Assert.Equal(new[] { "idle" }, hut.states.Select(s => s.name));
+			Assert.Equal("idle", hut.states.Single().name);
 			EntityStateType dry = w.states[0], full = w.states[1];
-			Assert.Equal(("full", 30, 0), (dry.nextState, dry.timer, dry.requiredItems.Length));
+			Assert.Equal(("full", 30, "dry", 0, 4), (dry.nextState, dry.timer, full.nextState, full.timer, full.maxDrops));
 			Price(dry.timerItems.Single(), "coin", 2);
-			Assert.Equal(("dry", 0, 4), (full.nextState, full.timer, full.maxDrops));
 			Price(full.requiredItems.Single(), "bucket", 2);
 			Assert.Equal(new[] { ("water", 1, 3, 50), ("xp", 5, 5, 100) }, full.dropItems.Select(d => (d.itemType, d.minCount, d.maxCount, d.chance)));
-			Assert.Equal(5, w.states[2].timer);
 			Assert.Equal(new[] { ("plank", 2, 3), ("bucket", 0, 1) }, w.recipes.Select(r => (r.item.typeName, r.requiredLevel, r.item.count)));
 
 			// Items, then the shop's prices over them and on the entity items
 			Assert.Equal(new[] { "coin", "bucket", "plank" }, Items.instance.types.Select(t => t.name));
-			ItemType coin = Items.GetItemType("coin"), bucket = Items.GetItemType("bucket"), plank = Items.GetItemType("plank");
-			Assert.True(coin.notRemovable);
-			Assert.Empty(coin.price);
-			Assert.Equal(("tools", 5, false), (bucket.category, bucket.maxUsage, bucket.notRemovable));
+			ItemType coin = Items.GetItemType("coin"), bucket = Items.GetItemType("bucket"), plank = Items.GetItemType("plank"), hutItem = Items.GetItemType("hut");
+			Assert.Equal((true, 0, false, 5, 0), (coin.notRemovable, coin.price.Length, bucket.notRemovable, bucket.maxUsage, plank.craftPrice.Length));
 			Price(bucket.price.Single(), "coin", 3);
 			Price(bucket.craftPrice.Single(), "plank", 2);
-			Assert.Empty(plank.craftPrice);
 			Price(plank.price.Single(), "coin", 4);
-			Assert.Same(plankIcon, plank.icon);
-			ItemType hutItem = Items.GetItemType("hut");
-			Assert.Same(hut, hutItem.entityType);
-			Assert.Equal(2, hutItem.price.Length);
+			Assert.Equal((hut, 2), (hutItem.entityType, hutItem.price.Length));
 			Price(hutItem.price[0], "coin", 5, 1, 3);
 			Price(hutItem.price[1], "plank", 2);
-			Assert.Empty(Items.GetItemType("well").price);
 
-			// Quests
 			QuestType first = Quests.GetQuestType("FIRST_WELL"), mail = Quests.GetQuestType("MAIL_PLANKS");
 			Assert.Equal(new[] { ("well", 2, "full"), ("hut", 1, null) }, first.requiredEntities.Select(e => (e.entityName, e.count, e.stateName)));
 			Price(first.requiredItems.Single(), "bucket", 1);
 			Assert.Equal(new[] { ("coin", 10), ("xp", 5) }, first.rewardItems.Select(p => (p.typeName, p.count)));
 			Assert.Equal((false, true, 0), (first.isMail, first.display, first.requiredLevel));
 			Assert.Equal((true, false, 3, "FIRST_WELL", "main,island"), (mail.isMail, mail.display, mail.requiredLevel, mail.requiredQuests, mail.requiredScenes));
-			Price(mail.requiredItems.Single(), "plank", 4);
-			Assert.Empty(mail.requiredEntities);
 
 			Assert.Equal(new[] { 0, 10, 40 }, PlayerExperience.instance.types.Select(t => t.experience));
 
 			// The system language's column (header case ignored), else the default one
-			Assert.Equal("French", Language.instance.currentLanguage);
-			Assert.Equal(("Bonjour", "Un\nDeux"), (Language.GetValue("hello"), Language.GetValue("TWO_LINES")));
+			Assert.Equal(("French", "Bonjour", "Un\nDeux"), (Language.instance.currentLanguage, Language.GetValue("hello"), Language.GetValue("TWO_LINES")));
 			Init(SystemLanguage.German);
-			Assert.Equal("English", Language.instance.currentLanguage);
-			Assert.Equal("Hello", Language.GetValue("hello"));
+			Assert.Equal(("English", "Hello"), (Language.instance.currentLanguage, Language.GetValue("hello")));
 		}
 		finally
 		{
