@@ -17,10 +17,8 @@ public class AssetsPackage : MonoBehaviour {
 	/// The asset of exactly that path, extension included; null when absent.
 	/// </summary>
 	public static AssetType GetByPath(string path) {
-		if (instance == null || instance.assets == null) return null;
-		if (path == null || path == string.Empty) return null;
 		foreach (AssetType assetType in instance.assets) {
-			if (assetType != null && assetType.path == path) return assetType;
+			if (assetType.path == path) return assetType;
 		}
 		return null;
 	}

@@ -35,9 +35,7 @@ public class Console {
 	/// string argument, e.g. "ChangeScene main,SpawnPoint" calls ChangeScene("main,SpawnPoint").
 	/// </summary>
 	public static void Exec(string command) {
-		if (command == null) return;
 		command = command.Trim();
-		if (command == string.Empty) return;
 		string commandName = command;
 		string commandArgs = string.Empty;
 		int spaceIndex = command.IndexOf(' ');

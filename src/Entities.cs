@@ -38,9 +38,8 @@ public class Entities : MonoBehaviour {
 
 	// Entity type by name, null if none
 	public static EntityType GetEntityType(string name) {
-		if (instance == null || instance.types == null) return null;
 		foreach (EntityType type in instance.types) {
-			if (type != null && type.name == name) return type;
+			if (type.name == name) return type;
 		}
 		return null;
 	}

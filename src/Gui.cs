@@ -35,7 +35,6 @@ public class Gui : MonoBehaviour {
 	static void OnExperienceChange() {
 		float progress = PlayerExperience.GetProgress(Player.instance.experience);
 		if (!(progress < 1)) progress = 1;
-		progress = Mathf.Clamp01(progress);
 		instance.levelText = Language.GetValue("LEVEL") + " " + Player.instance.level;
 		instance.experienceText = Language.GetValue("EXPERIENCE") + " " + (int)(progress * 100 + 0.5f) + "%";
 	}

@@ -67,7 +67,7 @@ public class Scenes : MonoBehaviour {
 		// The old scene lives until the end of the frame, so the spawn point is looked for in the
 		// new one only.
 		Transform spawnPoint = FindChild(loadedScene.transform, spawnPointName);
-		if (spawnPoint != null && PlayerCharacter.instance && PlayerCharacter.instance.character) {
+		if (spawnPoint != null) {
 			PlayerCharacter.instance.character.transform.position = spawnPoint.position;
 			PlayerCharacter.instance.character.transform.eulerAngles = spawnPoint.eulerAngles;
 		}
@@ -80,7 +80,7 @@ public class Scenes : MonoBehaviour {
 
 	SceneType GetSceneType(string sceneName) {
 		foreach (SceneType sceneType in types) {
-			if (sceneType != null && sceneType.name == sceneName) return sceneType;
+			if (sceneType.name == sceneName) return sceneType;
 		}
 		return null;
 	}

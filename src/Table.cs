@@ -9,7 +9,6 @@ public class Table {
 	// Constructor. Lines are split on "\n" and lose a trailing "\r", so files saved with Windows
 	// line ends read the same.
 	public Table(string text) {
-		if (text == null) text = string.Empty;
 		this.text = text;
 		lines = text.Split('\n');
 		for (int i = 0; i < lines.Length; i++) {

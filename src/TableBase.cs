@@ -13,9 +13,9 @@ public class TableBase {
 	/// when the column is absent (null index), the row is too short or the cell is empty.
 	/// </summary>
 	public static string GetCell(string[] row, object colIndex, string defaultValue) {
-		if (row == null || colIndex == null) return defaultValue;
+		if (colIndex == null) return defaultValue;
 		int index = (int)colIndex;
-		if (index < 0 || index >= row.Length) return defaultValue;
+		if (index >= row.Length) return defaultValue;
 		string cell = row[index].Trim();
 		if (cell == string.Empty) return defaultValue;
 		return cell;

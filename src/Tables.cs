@@ -20,11 +20,8 @@ public class Tables : MonoBehaviour {
 	public static IEnumerator Load() {
 		Console.Log("Load tables");
 		loadedTables.Clear();
-		if (instance != null && instance.tables != null) {
-			foreach (TextAsset asset in instance.tables) {
-				if (asset == null) continue;
-				loadedTables[asset.name] = new Table(asset.text);
-			}
+		foreach (TextAsset asset in instance.tables) {
+			loadedTables[asset.name] = new Table(asset.text);
 		}
 		yield break;
 	}
@@ -33,7 +30,7 @@ public class Tables : MonoBehaviour {
 	/// An unknown name gives an empty table (text ""), which loaders read as no rows.
 	/// </summary>
 	public static Table GetTable(string name) {
-		if (name != null && loadedTables.ContainsKey(name)) {
+		if (loadedTables.ContainsKey(name)) {
 			return loadedTables[name] as Table;
 		}
 		Console.Error("Table " + name + " not found");
