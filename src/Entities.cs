@@ -56,7 +56,7 @@ public class Entities : MonoBehaviour {
 			return null;
 		}
 		// The clone is awakened here, and Entity.Awake strips "(Clone)" from its name.
-		GameObject entityObject = Object.Instantiate(type.entityPrefab);
+		GameObject entityObject = (GameObject)Object.Instantiate(type.entityPrefab);
 		if (playerEntity) entityObject.transform.parent = PlayerEntities.instance.transform;
 		if (loadParameters) {
 			Entity entity = entityObject.GetComponent<Entity>();

@@ -55,7 +55,7 @@ public class Scenes : MonoBehaviour {
 		// The scene type is set first: entities read it while loading their parameters.
 		loadedSceneName = sceneName;
 		loadedSceneType = sceneType;
-		loadedScene = Object.Instantiate(asset.prefab);
+		loadedScene = (GameObject)Object.Instantiate(asset.prefab);
 
 		// Restore the entities saved for this scene
 		foreach (JSONObject entityJson in PlayerEntities.GetFullEntitiesList().list) {

@@ -153,7 +153,6 @@ namespace UnityEngine
 
 		public static bool GetMouseButton(int button) { return mouseButtons[button]; }
 		public static bool GetMouseButtonDown(int button) { return mouseButtons[button] && !lastButtons[button]; }
-		public static bool GetMouseButtonUp(int button) { return !mouseButtons[button] && lastButtons[button]; }
 		public static float GetAxis(string axisName) { return axisName == "Mouse ScrollWheel" ? scrollWheel : 0; }
 		public static int touchCount { get { return touches.Count; } }
 		public static Touch GetTouch(int index) { return touches[index]; }

@@ -24,7 +24,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 
 		public static Object Instantiate(Object original) { return Engine.Clone(original); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original); }
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
