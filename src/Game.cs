@@ -10,9 +10,14 @@ public class Game : MonoBehaviour
 	
 	public static Game instance;
 	
+	/// <summary>
+	/// An added entity saves the profile; the handler is subscribed once even when the scene is
+	/// built again.
+	/// </summary>
 	void Awake()
 	{
 		instance = this;
+		PlayerEntities.OnEntityAddEvent -= Profile.Save;
 		PlayerEntities.OnEntityAddEvent += Profile.Save;
 	}
 	

@@ -17,7 +17,6 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
 		internal static bool loading;
 		static int tick;
-		public static int frame;
 
 		/// <summary>Forgets the whole scene, time, input and GUI, for a new run in the same process.</summary>
 		public static void Reset()
@@ -25,7 +24,6 @@ namespace UnityEngine
 			foreach (GameObject g in roots.ToList()) DestroyNow(g);
 			destroyQueue.Clear();
 			coroutines.Clear();
-			frame = 0;
 			Time.time = Time.deltaTime = 0;
 			Input.Reset();
 			GUI.Reset();
@@ -54,7 +52,6 @@ namespace UnityEngine
 		/// <summary>One frame: Start, Update, coroutines, LateUpdate, OnGUI, end of frame, destroys.</summary>
 		public static void Step(float deltaTime = 0.02f)
 		{
-			frame++;
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
 			List<MonoBehaviour> scripts = Scripts().ToList();
