@@ -24,7 +24,6 @@ public class Entities : MonoBehaviour {
 	/// </summary>
 	void OnEntityDrop(GameObject entity) {
 		EntityState state = entity.GetComponent<EntityState>();
-		if (!state || state.currentState == null) return;
 		foreach (EntityDropItem dropItem in state.currentState.dropItems) {
 			// A drop entry that failed to parse leaves a null slot.
 			if (dropItem == null) continue;

@@ -34,11 +34,10 @@ public class EntityControl : MonoBehaviour {
 	// Entity.LoadParameters sends it after setting rotationId: turns the entity and moves its
 	// colliders' centers to that rotation's
 	void OnRotation() {
-		if (rotationId < 0 || rotationId >= rotations.Length || rotations[rotationId] == null) return;
+		if (rotationId < 0 || rotationId >= rotations.Length) return;
 		EntityControlRotation rotation = rotations[rotationId];
 		transform.eulerAngles = rotation.angles;
 		foreach (EntityControlCollider entityCollider in rotation.colliders) {
-			if (entityCollider == null) continue;
 			BoxCollider box = entityCollider.colliderObject as BoxCollider;
 			if (box) box.center = entityCollider.center;
 		}
