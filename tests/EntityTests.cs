@@ -106,12 +106,12 @@ public class EntityTests
 		Renderer renderer = tree.renderer;
 		tree.state.currentTimer = Clocks.time + 4;
 		Engine.Step();
-		Assert.Equal("tree_sprout", renderer.material.name);
+		Assert.Equal("tree_sprout", renderer.sharedMaterial.name);
 		tree.state.currentTimer = Clocks.time + 1;
 		Engine.Step();
-		Assert.Equal("tree_small", renderer.material.name);
+		Assert.Equal("tree_small", renderer.sharedMaterial.name);
 		EndTimer(tree);
-		Assert.Equal("tree_grown", renderer.material.name);
+		Assert.Equal("tree_grown", renderer.sharedMaterial.name);
 
 		EntityView view = tree.GetComponent<EntityView>();
 		view.visibleStateName = "small,stump";

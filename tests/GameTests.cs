@@ -174,6 +174,10 @@ public class GameTests
 		PlayerItems.instance.serializedItems = saved;
 		PlayerItems.Unserialize();
 		Assert.Equal((1, 1, 1, 5), (Count("wood"), Count("axe"), PlayerItems.GetItem("axe").usage, PlayerItems.instance.playerItems.Count));
+
+		// Items made from the default prefab keep their own icons
+		GameObject wood = Items.GetItemType("wood").InstantiateItem(), axe = Items.GetItemType("axe").InstantiateItem();
+		Assert.Equal(("wood", "axe"), (wood.renderer.sharedMaterial.mainTexture.name, axe.renderer.sharedMaterial.mainTexture.name));
 	}
 
 	[Fact]

@@ -40,7 +40,26 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material material;
+		/// <summary>The material as it is, which other renderers may share.</summary>
+		public Material sharedMaterial;
+		bool ownMaterial;
+
+		/// <summary>As in Unity, the first read gives this renderer its own copy of its shared material; an
+		/// assigned material is used as it is.</summary>
+		public Material material
+		{
+			get
+			{
+				if (!ownMaterial && sharedMaterial) sharedMaterial = new Material { name = sharedMaterial.name, mainTexture = sharedMaterial.mainTexture };
+				ownMaterial = true;
+				return sharedMaterial;
+			}
+			set
+			{
+				sharedMaterial = value;
+				ownMaterial = true;
+			}
+		}
 
 		/// <summary>Enabled, and its object's position is inside the main camera's view.</summary>
 		public bool isVisible
@@ -80,9 +99,7 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
-		string playing;
-		public void Play(string animation) { playing = animation; }
-		public bool IsPlaying(string name) { return playing == name; }
+		public void Play(string animation) { }
 	}
 
 	public class Collider : Component
@@ -132,7 +149,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary }
 
 	public struct Touch
 	{
@@ -183,9 +200,9 @@ namespace UnityEngine
 		public static int width = 1024, height = 768;
 	}
 
-	public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, Android, IPhonePlayer, WP8Player }
+	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer, WP8Player }
 
-	public enum SystemLanguage { English, French, German, Italian, Russian, Spanish, Unknown }
+	public enum SystemLanguage { English, French, German }
 
 	public static class Application
 	{

@@ -108,7 +108,7 @@ namespace UnityEngine
 				Camera c = g.camera;
 				if (c && c.enabled) text.AppendLine("camera " + g.name + " " + g.transform.position);
 				Renderer r = g.renderer;
-				if (r && r.isVisible) text.AppendLine(g.name + " " + g.transform.position + (r.material ? " " + r.material.name : ""));
+				if (r && r.isVisible) text.AppendLine(g.name + " " + g.transform.position + (r.sharedMaterial ? " " + r.sharedMaterial.name : ""));
 			}
 			return text.ToString();
 		}
@@ -277,7 +277,7 @@ namespace UnityEngine
 		{
 			for (Type t = type; t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
+					if (!f.IsNotSerialized && !f.IsInitOnly && f.IsPublic)
 						yield return f;
 		}
 

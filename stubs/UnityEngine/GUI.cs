@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { StretchToFill, ScaleToFit }
 
 	[Serializable]
 	public class GUIStyle { }
@@ -18,7 +18,6 @@ namespace UnityEngine
 	{
 		public string text = "";
 		public Texture image;
-		public GUIContent() { }
 		public GUIContent(string text) { this.text = text; }
 		public GUIContent(Texture image) { this.image = image; }
 		public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
@@ -35,7 +34,7 @@ namespace UnityEngine
 		public delegate void WindowFunction(int id);
 
 		public static bool enabled = true;
-		public static Matrix4x4 matrix = Matrix4x4.identity;
+		public static Matrix4x4 matrix;
 		internal static List<string> lines = new List<string>(), lastFrame = new List<string>();
 		internal static string click;
 		static string indent = "";
@@ -54,7 +53,6 @@ namespace UnityEngine
 			lastFrame = lines;
 			click = null;
 			enabled = true;
-			matrix = Matrix4x4.identity;
 			GUIUtility.hotControl = 0;
 		}
 
@@ -81,7 +79,6 @@ namespace UnityEngine
 		public static bool Button(Rect position, GUIContent content, GUIStyle style = null) { return Press(content); }
 		public static void Label(Rect position, string text, GUIStyle style = null) { Add(text); }
 		public static void Label(Rect position, Texture image, GUIStyle style = null) { Add(Text(new GUIContent(image))); }
-		public static void Label(Rect position, GUIContent content, GUIStyle style = null) { Add(Text(content)); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode = ScaleMode.StretchToFill) { if (image) Add(Text(new GUIContent(image))); }
 		public static void DragWindow() { }
 
@@ -103,7 +100,6 @@ namespace UnityEngine
 	public static class GUILayout
 	{
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Press(new GUIContent(text)); }
-		public static bool Button(Texture image, params GUILayoutOption[] options) { return GUI.Press(new GUIContent(image)); }
 		public static bool Button(GUIContent content, params GUILayoutOption[] options) { return GUI.Press(content); }
 		public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return GUI.Press(content); }
 		public static void Label(string text, params GUILayoutOption[] options) { GUI.Add(text); }

@@ -9,7 +9,6 @@ namespace UnityEngine
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static float Distance(Vector2 a, Vector2 b) { return (float)Math.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y)); }
-		public override string ToString() { return ((Vector3)this).ToString(); }
 	}
 
 	public struct Vector3
@@ -25,9 +24,7 @@ namespace UnityEngine
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).magnitude < 1e-5f; }
 		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
@@ -111,12 +108,10 @@ namespace UnityEngine
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 	}
 
-	/// <summary>Only a scale matrix, for scaling the GUI.</summary>
+	/// <summary>Made only to scale the GUI, which draws no pixels: nothing is kept.</summary>
 	public struct Matrix4x4
 	{
-		public Vector3 scale;
-		public static Matrix4x4 identity { get { return Scale(Vector3.one); } }
-		public static Matrix4x4 Scale(Vector3 s) { return new Matrix4x4 { scale = s }; }
+		public static Matrix4x4 Scale(Vector3 s) { return new Matrix4x4(); }
 	}
 
 	public struct LayerMask
@@ -138,6 +133,5 @@ namespace UnityEngine
 		public Vector3 point;
 		public float distance;
 		public Collider collider;
-		public Transform transform { get { return collider.transform; } }
 	}
 }
