@@ -25,7 +25,8 @@ public class CameraThirdPerson : MonoBehaviour
 	public static void SetTarget(Transform newTarget)
 	{
 		instance.target = newTarget;
-		// Jumps to the helper's current position so no lerp runs from a stale spot.
+		// Jumps to the new target's offset so no lerp runs from a stale spot.
+		instance.helper.position = newTarget.position + instance.relativePosition;
 		instance.transform.position = instance.helper.transform.position;
 	}
 	

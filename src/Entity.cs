@@ -141,6 +141,7 @@ public class Entity : MonoBehaviour {
 			// Kept as a string to match the long.Parse done in LoadParameters.
 			result.AddField("timer", state.currentTimer.ToString());
 			result.AddField("drops", state.currentDrops);
+			result.AddField("frozen", state.frozen);
 		}
 		
 		result.AddField("vars", vars);
@@ -171,8 +172,8 @@ public class Entity : MonoBehaviour {
 	public void DeleteVar(string varName) {
 		string currentValue = GetVar(varName);
 		if (currentValue != string.Empty) {
-			// Removes only the exact "key:value;" text that GetVar found.
-			vars = vars.Replace(varName + ":" + currentValue + ";", string.Empty);
+			// Removes only the whole "key:value;" entry that GetVar found, not one ending in it.
+			vars = (";" + vars).Replace(";" + varName + ":" + currentValue + ";", ";").Substring(1);
 		}
 	}
 }

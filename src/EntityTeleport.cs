@@ -17,10 +17,9 @@ public class EntityTeleport : MonoBehaviour {
 		if (teleported || Scenes.loadNow || !Control.enableControl) return;
 		EntityState entityState = gameObject.GetComponent<EntityState>();
 		if (entityState) {
-			// With no EntityState component, changeStateTo below would dereference null.
 			if (requiredStateName != string.Empty && entityState.currentState.name != requiredStateName) return;
 		}
-		if (changeStateTo != string.Empty) {
+		if (entityState && changeStateTo != string.Empty) {
 			if (silentChangeState) {
 				// A silent change sets the state without resetting the timer, running UpdateState
 				// or notifying quests.

@@ -31,10 +31,14 @@ public class ExperienceTable : TableBase {
 				}
 			} else {
 				try {
-					// Rows that fail to parse are skipped, which shifts later levels up by one; a
-					// missing cell adds -1.
+					// A missing cell adds -1.
 					experienceList.Add(int.Parse(GetCell(tableRows, columns["experience"], "-1")));
-				} catch {}
+				} catch {
+					// A row that fails to parse keeps its level's place with -1, so later levels
+					// don't shift.
+					Console.Error("Experience row " + rowName + " parse error");
+					experienceList.Add(-1);
+				}
 				rowIndex++;
 			}
 		}

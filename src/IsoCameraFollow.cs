@@ -33,6 +33,7 @@ public class IsoCameraFollow : MonoBehaviour
     public static void SetTarget(Transform newTarget)
     {
         instance.target = newTarget;
+		instance.helper.position = newTarget.position + new Vector3(-instance.distance, instance.height, -instance.distance);
 		instance.transform.position = instance.helper.transform.position;
 
         lerpPosition = instance.transform.position;
@@ -62,9 +63,7 @@ public class IsoCameraFollow : MonoBehaviour
             pause = true;
         }
 
-        // The target's y is counted twice in the height, once from its position and once in the
-        // offset.
-        helper.position = target.position + new Vector3(-distance, target.position.y + height, -distance);
+        helper.position = target.position + new Vector3(-distance, height, -distance);
 
         if (PlayerCharacter.instance.currentAction == "sit")
         {

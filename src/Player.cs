@@ -129,6 +129,6 @@ public class Player : MonoBehaviour
 	{
 		string value = GetVar(varName);
 		if(value != string.Empty)
-			vars = vars.Replace(varName+":"+value+";", string.Empty);
+			vars = (";"+vars).Replace(";"+varName+":"+value+";", ";").Substring(1);
 	}
 }

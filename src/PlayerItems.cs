@@ -33,6 +33,8 @@ public class PlayerItems : MonoBehaviour
 	
 	public static void OnItemsUpdate(bool sort = true)
 	{
+		if(sort)
+			SortItems();
 		ItemsUpdatedEvent();
 	}
 	
@@ -232,7 +234,7 @@ public class PlayerItems : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Type names missing from the item table give items with a null type.
+	/// Type names missing from the item table are dropped from the saved list.
 	/// </summary>
 	public static void Unserialize()
 	{
@@ -244,6 +246,8 @@ public class PlayerItems : MonoBehaviour
 		{
 			PlayerItem item = new PlayerItem();
 			item.type = Items.GetItemType(itemJson.GetField("type").str);
+			if(item.type == null)
+				continue;
 			item.count = (int)itemJson.GetField("count").n;
 			if(itemJson.HasField("usage"))
 				item.usage = (int)itemJson.GetField("usage").n;

@@ -36,8 +36,8 @@ public class PlayerQuest
 		
 		bool entitiesCompleted = true;
 		
-		// An empty progress list while entities are required means nothing is done yet.
-		if(entitiesProgress.Count > 0)
+		// A progress list shorter than the required entities means some are not counted yet.
+		if(entitiesProgress.Count >= questType.requiredEntities.Length)
 		{
 			foreach(PlayerQuestEntityProgress progress in entitiesProgress)
 			{
@@ -267,8 +267,8 @@ public class PlayerQuests : MonoBehaviour
 		if(!CheckNewQuests())
 			QuestsUpdateEvent();
 		
-		// Subscribes each time profiles are loaded, so loading more than once adds duplicate
-		// handlers.
+		// Removed first, so loading profiles again keeps a single handler.
+		PlayerItems.ItemsUpdatedEvent -= CheckCompletedQuests;
 		PlayerItems.ItemsUpdatedEvent += CheckCompletedQuests;
 	}
 	

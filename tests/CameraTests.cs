@@ -50,6 +50,13 @@ public class CameraTests : IDisposable
 		character.position = new Vector3(-4, 0, 6);
 		Engine.Wait(4);
 		Near(Rest(10), iso.transform.position);
+
+		// A new target: the camera is at its rest the next frame, with no lerp from the old one
+		Transform other = new GameObject("other").transform;
+		other.position = new Vector3(6, 0, 6);
+		IsoCameraFollow.SetTarget(other);
+		Engine.Step();
+		Near(other.position + new Vector3(-10, 5, -10) - iso.transform.forward * 10, iso.transform.position);
 	}
 
 	[Fact]
@@ -195,6 +202,12 @@ public class CameraTests : IDisposable
 		CameraThirdPerson.Follow();
 		Engine.Wait(6);
 		Near(character.position + new Vector3(0, 3, -6), third.transform.position, 0.01f);
+
+		// A new target: the camera jumps to its offset at once
+		Transform other = new GameObject("other").transform;
+		other.position = new Vector3(6, 0, 6);
+		CameraThirdPerson.SetTarget(other);
+		Near(other.position + new Vector3(0, 3, -6), third.transform.position);
 	}
 
 	[Fact]

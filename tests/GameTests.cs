@@ -175,6 +175,12 @@ public class GameTests
 		PlayerItems.Unserialize();
 		Assert.Equal((1, 1, 1, 5), (Count("wood"), Count("axe"), PlayerItems.GetItem("axe").usage, PlayerItems.instance.playerItems.Count));
 
+		// A saved item no longer in the item table is dropped, so adding and saving still work
+		PlayerItems.instance.serializedItems = saved.Replace("\"wood\"", "\"gone\"");
+		PlayerItems.Unserialize();
+		PlayerItems.AddItem("wood");
+		Assert.DoesNotContain("gone", PlayerItems.Serialize());
+
 		// Items made from the default prefab keep their own icons
 		GameObject wood = Items.GetItemType("wood").InstantiateItem(), axe = Items.GetItemType("axe").InstantiateItem();
 		Assert.Equal(("wood", "axe"), (wood.renderer.sharedMaterial.mainTexture.name, axe.renderer.sharedMaterial.mainTexture.name));
@@ -186,7 +192,8 @@ public class GameTests
 		IslandScene.Start();
 		// A quest after GROW_TREE on the island (data/ has none such: added here)
 		Quests.instance.types = Quests.instance.types.Append(new QuestType { name = "ISLAND_BUSHES", requiredQuests = "GROW_TREE", requiredScenes = "island",
-			requiredEntities = new[] { new QuestEntity { entityName = "bush", count = 2, stateName = "ripe" } } }).ToArray();
+			requiredEntities = new[] { new QuestEntity { entityName = "bush", count = 2, stateName = "ripe" },
+				new QuestEntity { entityName = "tree", count = 1, stateName = "grown" } } }).ToArray();
 		HashSet<string> completable = new HashSet<string>();
 		PlayerQuestUpdateHandler onComplete = name => completable.Add(name);
 		PlayerQuests.QuestCompleteEvent += onComplete;
@@ -231,6 +238,9 @@ public class GameTests
 			Assert.Equal(1, bushes.entitiesProgress.Cast<PlayerQuestEntityProgress>().Single().progress);
 			Assert.False(bushes.CanBeCompleted());
 			PlayerQuests.UpdateQuestEntities("bush", "ripe");
+			// The tree, the other entity it needs, is not counted yet
+			Assert.False(bushes.CanBeCompleted());
+			PlayerQuests.UpdateQuestEntities("tree", "grown");
 			Assert.True(bushes.CanBeCompleted());
 		}
 		finally
