@@ -94,24 +94,24 @@ public class CameraDrag : MonoBehaviour
         else
             dragVector = camera.ScreenToViewportPoint(Input.mousePosition - dragOrigin);
         
-         float newDragSpeed = dragSpeed;
-         float newerDragSpeed = dragSpeed;
+         float horizontalDragSpeed = dragSpeed;
+         float verticalDragSpeed = dragSpeed;
 
         
         // Landscape screens scale horizontal drag by 1.2, portrait scales vertical by 1.5; with
         // dragSpeed 5 that gives 6 or 7.5.
         if (Screen.width > Screen.height)
         {
-            newDragSpeed *= 1.2f;
+            horizontalDragSpeed *= 1.2f;
         }
         else
         {
-            newerDragSpeed *= 1.5f;
+            verticalDragSpeed *= 1.5f;
         }
 
         // The helper's right and forward components weight each axis, so the pan follows the
         // camera's tilted orientation.
-        move = Quaternion.Euler(helper.rotation.eulerAngles) * new Vector3(helper.right.x * -dragVector.x * newDragSpeed, helper.forward.y * dragVector.y * newerDragSpeed, 0);
+        move = Quaternion.Euler(helper.rotation.eulerAngles) * new Vector3(helper.right.x * -dragVector.x * horizontalDragSpeed, helper.forward.y * dragVector.y * verticalDragSpeed, 0);
 
         helper.localPosition += move;
 

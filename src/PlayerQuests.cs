@@ -54,7 +54,7 @@ public class PlayerQuest
 		return false;
 	}
 	
-	public PlayerQuestEntityProgress GetOrCreateEntityProgess(PlayerQuest playerQuest, string entityName)
+	public PlayerQuestEntityProgress GetOrCreateEntityProgress(PlayerQuest playerQuest, string entityName)
 	{
 		PlayerQuestEntityProgress entityProgress = null;
 		
@@ -194,7 +194,7 @@ public class PlayerQuests : MonoBehaviour
 			{
 				if(questEntity.entityName == entityName && questEntity.stateName == stateName)
 				{
-					PlayerQuestEntityProgress entityProgress = playerQuest.GetOrCreateEntityProgess(playerQuest, entityName);
+					PlayerQuestEntityProgress entityProgress = playerQuest.GetOrCreateEntityProgress(playerQuest, entityName);
 					entityProgress.progress++;
 					if(entityProgress.progress >= questEntity.count)
 						entityProgress.completed = true;
@@ -257,7 +257,7 @@ public class PlayerQuests : MonoBehaviour
 				ArrayList entitiesProgress = questJson.GetField("entities").list;
 				foreach(JSONObject entityProgress in entitiesProgress)
 				{
-					PlayerQuestEntityProgress p = quest.GetOrCreateEntityProgess(quest, entityProgress.GetField("entity").str);
+					PlayerQuestEntityProgress p = quest.GetOrCreateEntityProgress(quest, entityProgress.GetField("entity").str);
 					p.progress = (int)entityProgress.GetField("progress").n;
 					p.completed = entityProgress.GetField("completed").b;
 				}
