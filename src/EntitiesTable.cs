@@ -18,27 +18,26 @@ public class EntitiesTable : TableBase {
 		// Columns hashtable and entities list
 		System.Collections.Hashtable columns = new System.Collections.Hashtable();
 		System.Collections.ArrayList entitiesList = new System.Collections.ArrayList();
-		int rowIndex = 0;
-		bool emptyRow = false;
+		bool stateRow = false;
 		string lastRow = string.Empty;
 		EntityType entityType = null;
 		foreach (string tableRow in table.lines) {
 			// A row with no tabs yields a one-cell array, so only the first column is ever read
 			// from it.
-			string[] tableRows = tableRow.Split('\t');
-			string rowName = tableRows[0];
-			emptyRow = false;
+			string[] cells = tableRow.Split('\t');
+			string rowName = cells[0];
+			stateRow = false;
 			if (rowName == string.Empty || rowName.Contains("//")) continue;
 			if (rowName == "-state") {
 				// A "-state" row reuses the previous row's name, so several "-state" rows in a row
 				// all attach to the same entity.
 				rowName = lastRow;
-				emptyRow = true;
+				stateRow = true;
 			} else
 			if (rowName == "name") { // First row with columns names. Read columns and put them to hashtable
 				// Load columns
-				for (int i = 0; i < tableRows.Length; i++) {
-					string colName = tableRows[i].Trim();
+				for (int i = 0; i < cells.Length; i++) {
+					string colName = cells[i].Trim();
 					try {
 						// Hashtable.Add throws on a duplicate column name; the first index is kept
 						// and the duplicate is only logged.
@@ -51,7 +50,7 @@ public class EntitiesTable : TableBase {
 				continue;
 			}
 			// New item type?
-			if (!emptyRow) {
+			if (!stateRow) {
 				// Every named row starts a fresh type with empty price and recipe arrays, so later
 				// code never meets null for them.
 				entityType = new EntityType();
@@ -61,8 +60,8 @@ public class EntitiesTable : TableBase {
 			}
 			if (entityType != null) {
 				// Set entity type common params
-				if (!emptyRow) {
-					string cellPrefab = GetCell(tableRows, columns["prefab"], entityType.name);
+				if (!stateRow) {
+					string cellPrefab = GetCell(cells, columns["prefab"], entityType.name);
 					// A missing prefab is only logged, and the type is still added with a null
 					// prefab.
 					AssetType assetType = AssetsPackage.GetByPath("entities/" + cellPrefab + ".prefab");
@@ -72,7 +71,7 @@ public class EntitiesTable : TableBase {
 						Console.Error("Entity " + entityType.name + " prefab not found");
 					}
 
-					string cellIcon = GetCell(tableRows, columns["icon"], entityType.name);
+					string cellIcon = GetCell(cells, columns["icon"], entityType.name);
 					assetType = AssetsPackage.GetByPath("items/" + cellIcon + ".png");
 					if (assetType == null) {
 						assetType = AssetsPackage.GetByPath(cellIcon);
@@ -83,19 +82,19 @@ public class EntitiesTable : TableBase {
 						entityType.icon = assetType.texture;
 					}
 
-					entityType.requiredScenes = GetCell(tableRows, columns["required_scenes"], string.Empty);
+					entityType.requiredScenes = GetCell(cells, columns["required_scenes"], string.Empty);
 					// bool.Parse accepts only "true" or "false" in any case, so any other text in
 					// the cell throws and stops the whole load.
-					entityType.unpackable = bool.Parse(GetCell(tableRows, columns["unpackable"], "FALSE"));
+					entityType.unpackable = bool.Parse(GetCell(cells, columns["unpackable"], "FALSE"));
 
 					// Recipes
-					string cellRecipes = GetCell(tableRows, columns["recipes"], string.Empty);
+					string cellRecipes = GetCell(cells, columns["recipes"], string.Empty);
 					if (cellRecipes != string.Empty) {
 						entityType.recipes = GetRecipes(cellRecipes);
 					}
 
 					// Spawn chance (if not sets -1)
-					int cellSpawnChance = int.Parse(GetCell(tableRows, columns["spawn_chance"], "-1"));
+					int cellSpawnChance = int.Parse(GetCell(cells, columns["spawn_chance"], "-1"));
 					// A value of -1 keeps whatever spawnChance the type already holds instead of
 					// storing -1.
 					if (cellSpawnChance != -1) {
@@ -104,11 +103,11 @@ public class EntitiesTable : TableBase {
 				}
 
 				// Set entity state params
-				string cellState = GetCell(tableRows, columns["state"], string.Empty);
+				string cellState = GetCell(cells, columns["state"], string.Empty);
 				if (cellState != string.Empty) {
 					// The states array grows by one slot per "-state" row; with 3 states a fourth
 					// row copies them into a new array of length 4.
-					if (emptyRow && entityType.states != null) {
+					if (stateRow && entityType.states != null) {
 						EntityStateType[] entityStates = new EntityStateType[entityType.states.Length + 1];
 						int entityStatesIndex = 0;
 						foreach (EntityStateType stateType in entityType.states) {
@@ -123,14 +122,13 @@ public class EntitiesTable : TableBase {
 					}
 					// The new state always goes into the last slot, which the branches above have
 					// just left empty.
-					entityType.states[entityType.states.Length - 1] = GetEntityState(entityType, tableRows, columns);
+					entityType.states[entityType.states.Length - 1] = GetEntityState(entityType, cells, columns);
 				}
 
 				// Add type to list
-				if (!emptyRow) entitiesList.Add(entityType);
+				if (!stateRow) entitiesList.Add(entityType);
 			}
 			lastRow = rowName;
-			rowIndex++;
 		}
 		
 		// Convert entities list to array

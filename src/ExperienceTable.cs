@@ -16,30 +16,28 @@ public class ExperienceTable : TableBase {
 		// Columns hashtable and experience list
 		System.Collections.Hashtable columns = new System.Collections.Hashtable();
 		System.Collections.Generic.List<int> experienceList = new System.Collections.Generic.List<int>();
-		int rowIndex = 0;
 		foreach (string tableRow in table.lines) {
-			string[] tableRows = tableRow.Split('\t');
-			string rowName = tableRows[0];
+			string[] cells = tableRow.Split('\t');
+			string rowName = cells[0];
 			
 			if (rowName == string.Empty || rowName.Contains("//")) continue;
 			if (rowName == "level") { // First row with columns names. Read columns and put them to hashtable
 				// Load columns
-				for (int i = 0; i < tableRows.Length; i++) {
+				for (int i = 0; i < cells.Length; i++) {
 					// Unlike the entities table, this does not trim names and throws on a
 					// duplicate column.
-					columns.Add(tableRows[i], i);
+					columns.Add(cells[i], i);
 				}
 			} else {
 				try {
 					// A missing cell adds -1.
-					experienceList.Add(int.Parse(GetCell(tableRows, columns["experience"], "-1")));
+					experienceList.Add(int.Parse(GetCell(cells, columns["experience"], "-1")));
 				} catch {
 					// A row that fails to parse keeps its level's place with -1, so later levels
 					// don't shift.
 					Console.Error("Experience row " + rowName + " parse error");
 					experienceList.Add(-1);
 				}
-				rowIndex++;
 			}
 		}
 
