@@ -74,7 +74,7 @@ public class EntityState : MonoBehaviour {
 		if (timerOn) {
 			// currentTimer holds an absolute Clocks.time deadline; 0 means not set yet and -1
 			// means ended.
-			if (currentTimer < (double)Clocks.time) {
+			if (currentTimer < Clocks.time) {
 				TimerEnd();
 				UpdateState();
 			}

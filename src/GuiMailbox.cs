@@ -47,16 +47,13 @@ public class GuiMailbox : GuiWindow {
 			GUILayout.BeginHorizontal(Gui.boxStyle, GUILayout.ExpandHeight(false));
 			GUILayout.FlexibleSpace();
 			bool canBeSend = true;
-			int _currentXPos = 0;
 			foreach(ItemPrice item in guiQuest.playerQuest.questType.requiredItems) {
-				string itemCount = string.Empty;
-				itemCount = item.GetPlayerItem().count.ToString();
+				string itemCount = item.GetPlayerItem().count.ToString();
 				// A shortfall in any required item turns its count red and blocks sending; e.g.
 				// holding 2 of 5 shows "2 / 5".
 				if (item.count>item.GetPlayerItem().count) {itemCount = "<color=#B00000>"+itemCount+"</color>"; canBeSend = false;}
 				itemCount+=" / "+item.count;
 				GuiItemSlotElement.PlayerItem(this, item.GetItemType(), itemCount, true, item.GetPlayerItem());
-				_currentXPos++;
 			}
 			GUILayout.FlexibleSpace();
 			GUILayout.EndHorizontal();
@@ -64,11 +61,10 @@ public class GuiMailbox : GuiWindow {
 			GUILayout.BeginHorizontal();
 			GUILayout.Label(Language.GetValue("QUEST_REWARDS"), GuiQuests.instance.rewardStyle);
 			foreach(ItemPrice item in guiQuest.playerQuest.questType.rewardItems) {
-				GUIStyle newStyle = GuiQuests.instance.rewardStyle;
 				string itemCount = item.count.ToString();
 				// Rewards unlocked as recipes by this quest get a recipe suffix.
 				if (item.GetItemType().requiredCraftQuest == guiQuest.playerQuest.questType.name) itemCount += " ("+Language.GetValue("RECIPE")+")";
-				GUILayout.Label(new GUIContent(itemCount,item.GetItemType().icon), newStyle);
+				GUILayout.Label(new GUIContent(itemCount,item.GetItemType().icon), GuiQuests.instance.rewardStyle);
 			}
 			GUILayout.FlexibleSpace();
 			// send report

@@ -56,8 +56,7 @@ public class IsoCameraZoom : MonoBehaviour
             }
             else
             {
-                float scale = GetScaleFactor(touch0.position, touch1.position, initialTouch0Position, initialTouch1Position);
-                scaleFactor = scale;
+                scaleFactor = GetScaleFactor(touch0.position, touch1.position, initialTouch0Position, initialTouch1Position);
 
                 // Positions are refreshed so each frame compares against the previous one.
                 initialTouch0Position = touch0.position;

@@ -16,7 +16,6 @@ public class ItemsTable : TableBase
 		
 		ArrayList itemTypes = new ArrayList();
 		
-		int index = 0;
 		foreach(string line in table.lines)
 		{
 			string[] col = line.Split('\t');
@@ -87,7 +86,6 @@ public class ItemsTable : TableBase
 					
 					itemTypes.Add(type);
 				}
-				index++;
 			}
 		}
 		

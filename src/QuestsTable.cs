@@ -15,7 +15,6 @@ public class QuestsTable : TableBase
 		
 		ArrayList questTypes = new ArrayList();
 		
-		int index = 0;
 		foreach(string line in table.lines)
 		{
 			string[] col = line.Split('\t');
@@ -69,7 +68,6 @@ public class QuestsTable : TableBase
 					
 					questTypes.Add(type);
 				}
-				index++;
 			}
 		}
 		
